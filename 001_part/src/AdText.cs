@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// The custom ad feed's answer, read with JsonUtility.
+/// </summary>
+[Serializable]
+public class AdText
+{
+    public string keyword;
+    public string destUrl;
+}
