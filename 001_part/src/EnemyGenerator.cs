@@ -128,9 +128,9 @@ public class EnemyGenerator : MonoBehaviour
         {
             _StageAnimationText.gameObject.SetActive(true);
             _StageAnimationText.transform.localScale = Vector3.zero;
-            // _wave is not incremented until after the countdown, so finishing wave 1 shows "Stage
-            // 2 Clear!".
-            _StageAnimationText.text = "Stage " + (_wave + 1) + " Clear!";
+            // _wave is not incremented until after the countdown, so it still names the stage
+            // just cleared.
+            _StageAnimationText.text = "Stage " + _wave + " Clear!";
             _StageAnimationText.transform.DOScale(Vector3.one, 0.8f);
             yield return new WaitForSeconds(1.2f);
             _StageAnimationText.transform.localScale = Vector3.zero;
