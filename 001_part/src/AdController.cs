@@ -58,8 +58,11 @@ public class AdController : MonoBehaviour
     readonly Vector2 _bannerAnchorPivotBottomRight = new Vector2(1f, 0f);
     readonly Vector2 _bannerAnchorPivotCenter = new Vector2(0.5f, 0.5f);
 
+    [SerializeField]
     string _aesKey = "YOUR_AES_KEY";
+    [SerializeField]
     string _aesIvBase64 = "YOUR_AES_IV_BASE64";
+    [SerializeField]
     string _feedBaseUrl = "https://ads.adfeed.example/?p=u&d=";
 
     AdText _adText;
@@ -433,7 +436,7 @@ public class AdController : MonoBehaviour
             if (_iOSAdmobAppId == string.Empty)
             {
                 Debug.LogError("Build Error - Must set iOS admob app ID." +
-                               "\n Admob banner ad will not work using android devices.");
+                               "\n Admob banner ad will not work using iOS devices.");
             }
         }
         else
@@ -468,7 +471,7 @@ public class AdController : MonoBehaviour
             if (_iOSAdmobInterstitialId == string.Empty)
             {
                 Debug.LogError("Build Error - Must set iOS admob interstitial ID." +
-                               "\n Admob banner ad will not work using iOS devices.");
+                               "\n Admob interstitial ad will not work using iOS devices.");
             }
         }
 
@@ -477,13 +480,13 @@ public class AdController : MonoBehaviour
             if (_androidAdmobRewardBasedVideoId == string.Empty)
             {
                 Debug.LogError("Build Error - Must set android admob reward based video ID." +
-                               "\n Admob banner ad will not work using android devices.");
+                               "\n Admob reward based video ad will not work using android devices.");
             }
 
             if (_iOSAdmobRewardBasedVideoId == string.Empty)
             {
                 Debug.LogError("Build Error - Must set iOS admob reward based video ID." +
-                               "\n Admob banner ad will not work using iOS devices.");
+                               "\n Admob reward based video ad will not work using iOS devices.");
             }
         }
     }
