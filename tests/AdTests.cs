@@ -13,8 +13,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class AdTests : Fresh
+public class AdTests : Fresh, IDisposable
 {
+    readonly HttpListener _http = new HttpListener();
     const string Key = "0123456789abcdef0123456789abcdef";
     static readonly string IvBase64 = Convert.ToBase64String(Encoding.ASCII.GetBytes("fedcba9876543210fedcba9876543210"));
 
@@ -98,20 +99,24 @@ public class AdTests : Fresh
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        var http = new HttpListener();
-        http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        http.Start();
-        http.BeginGetContext(result =>
+        _http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        _http.Start();
+        _http.BeginGetContext(result =>
         {
-            HttpListenerContext context = http.EndGetContext(result);
+            HttpListenerContext context = _http.EndGetContext(result);
             _query = context.Request.Url.Query;
             byte[] body = Encoding.UTF8.GetBytes(answer);
             context.Response.ContentLength64 = body.Length;
+            context.Response.KeepAlive = false;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
-            http.Close();
         }, null);
         return "http://127.0.0.1:" + port + "/?p=u&d=";
+    }
+
+    public void Dispose()
+    {
+        _http.Close();
     }
 
     static string UnusedPortUrl()
