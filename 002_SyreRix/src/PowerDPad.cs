@@ -1405,9 +1405,9 @@ namespace SyreRix
         public void InitDPad(){
             InitCanvasScaler();
             InitDPadAlignment();
-            InitDPadMovementRange();
             InitDPadPosition();
             InitDPadScale();
+            InitDPadMovementRange();
 
             if (positionMode == PositionMode.Dynamic)
             {

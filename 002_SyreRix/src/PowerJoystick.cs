@@ -944,10 +944,10 @@ namespace SyreRix
 
 			if(joystickMode == JoystickMode.Analog)
 			{
-				// As written, either axis passing the dead zone keeps the raw x value. So a small
-				// x survives while y is pushed far, and the dead zone acts on the stick as a whole
-				// rather than per axis. An empty axis name leaves that axis value untouched.
-				if(joystickAxisHorizontal != "" && Mathf.Abs (x) > joystickDeadZone || (joystickAxisVertical != ""  && Mathf.Abs (y) > joystickDeadZone))	                                           
+				// Either axis passing the dead zone keeps the raw x value. So a small x survives
+				// while y is pushed far, and the dead zone acts on the stick as a whole rather than
+				// per axis. An empty axis name leaves that axis value untouched.
+				if(joystickAxisHorizontal != "" && (Mathf.Abs (x) > joystickDeadZone || (joystickAxisVertical != ""  && Mathf.Abs (y) > joystickDeadZone)))
 				{
 					horizontalAxisValue = x;
 				}
@@ -959,7 +959,7 @@ namespace SyreRix
 					}
 				}
 				
-				if(joystickAxisVertical != "" && Mathf.Abs (y) > joystickDeadZone || (joystickAxisHorizontal != ""  && Mathf.Abs (x) > joystickDeadZone))
+				if(joystickAxisVertical != "" && (Mathf.Abs (y) > joystickDeadZone || (joystickAxisHorizontal != ""  && Mathf.Abs (x) > joystickDeadZone)))
 				{
 					verticalAxisValue = y;
 				}
@@ -976,8 +976,8 @@ namespace SyreRix
 				// test below still uses the raw values, not the snapped ones.
 				Vector2 dir = GetDirection(new Vector2(x, y));
 				
-				// Unlike the analog branch, the horizontal-name check is grouped with the whole
-				// dead-zone test, so an empty name always skips the assignment.
+				// As in the analog branch, the axis-name check is grouped with the whole dead-zone
+				// test, so an empty name always skips the assignment.
 				if(joystickAxisHorizontal != "" && (Mathf.Abs (x) > joystickDeadZone || (joystickAxisVertical != ""  && Mathf.Abs (y) > joystickDeadZone)))
 				{
 					horizontalAxisValue = dir.x;

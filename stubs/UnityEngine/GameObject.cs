@@ -286,8 +286,8 @@ namespace UnityEngine
         /// </summary>
         public Vector3 position
         {
-            get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
-            set { _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
+            get { return _parent == null ? localPosition : _parent.TransformPoint(localPosition); }
+            set { localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
         }
 
         public Vector3 TransformPoint(Vector3 point)
