@@ -62,8 +62,7 @@ public class AdTests : Fresh, IDisposable
         {
             root.SetActive(true);
         }
-        // Debug finds the DebugFile at its first use in this run.
-        typeof(Debug).TypeInitializer.Invoke(null, null);
+        FirstUseOfDebug();
         return ads;
     }
 

@@ -41,7 +41,7 @@ public class DebugTests : Fresh
             new GameObject("DebugFile").AddComponent<DebugFile>();
         }
         canvas.SetActive(true);
-        typeof(Debug).TypeInitializer.Invoke(null, null);
+        FirstUseOfDebug();
         return canvas.GetComponent<T>();
     }
 

@@ -38,6 +38,15 @@ public abstract class Fresh
         }
     }
 
+    /// <summary>
+    /// Debug looks for the DebugFile once, at its first use in a run; this makes that first use
+    /// happen now, after the scene is loaded.
+    /// </summary>
+    protected static void FirstUseOfDebug()
+    {
+        typeof(Debug).TypeInitializer.Invoke(null, null);
+    }
+
     protected static T Field<T>(object target, string name)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)

@@ -219,11 +219,15 @@ namespace UnityEngine
         {
             get
             {
-                foreach (IPAddress address in Dns.GetHostAddresses(Dns.GetHostName()))
+                foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
                 {
-                    if (address.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(address))
+                    foreach (UnicastIPAddressInformation unicast in nic.GetIPProperties().UnicastAddresses)
                     {
-                        return address.ToString();
+                        IPAddress address = unicast.Address;
+                        if (address.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(address))
+                        {
+                            return address.ToString();
+                        }
                     }
                 }
                 return IPAddress.Loopback.ToString();

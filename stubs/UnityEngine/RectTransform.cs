@@ -136,7 +136,3 @@ namespace UnityEngine
         }
     }
 }
-
-namespace UnityEngine.Assertions
-{
-}

@@ -211,6 +211,11 @@ namespace UnityEngine.Profiling
     }
 }
 
+namespace UnityEngine.Assertions
+{
+    // Imported by the SyreRix files; nothing in it is called.
+}
+
 namespace UnityEditor.Events
 {
     using UnityEngine.Events;
