@@ -222,19 +222,20 @@ public class AdTests : Fresh, IDisposable
         {
             Engine.SetField(a, "_admobInterstitialAd", true);
             Engine.SetField(a, "_admobRewardBasedVideoAd", true);
+            Engine.SetField(a, "_androidAdmobRewardBasedVideoId", "");
         });
         AwaitFeed(ads);
 
         ads.CheckAdControllerBeforePublish();
 
         string log = LogFile();
-        Assert.Equal(5, log.Split('\n').Count(l => l.StartsWith("[LogError] Build Error")));
+        Assert.Equal(6, log.Split('\n').Count(l => l.StartsWith("[LogError] Build Error")));
+        Assert.Contains("android admob reward based video ID.\n Admob reward based video ad will not work using android devices.", log);
         Assert.Contains("iOS talrolio ID.\n Custom ad solution will not work using iOS devices.", log);
         Assert.Contains("iOS admob app ID.\n Admob banner ad will not work using iOS devices.", log);
         Assert.Contains("iOS admob banner ID.\n Admob banner ad will not work using iOS devices.", log);
         Assert.Contains("iOS admob interstitial ID.\n Admob interstitial ad will not work using iOS devices.", log);
         Assert.Contains("iOS admob reward based video ID.\n Admob reward based video ad will not work using iOS devices.", log);
-        Assert.DoesNotContain("android", log);
     }
 
     [Theory]
