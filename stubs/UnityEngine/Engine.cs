@@ -405,11 +405,7 @@ namespace UnityEngine
                 {
                     if (c.GetType() != typeof(Transform))
                     {
-                        var replacement = (Transform)Activator.CreateInstance(c.GetType(), true);
-                        replacement._gameObject = copy;
-                        replacement.TakeOver(copy._transform);
-                        copy.components[0] = replacement;
-                        copy._transform = replacement;
+                        copy.AddComponent(c.GetType());
                     }
                     cc = copy._transform;
                 }
