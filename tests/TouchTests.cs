@@ -425,21 +425,28 @@ public class PowerJoystickTests : TouchFixture
     [Fact]
     public void DynamicJoystickAppearsUnderTheFingerAndHidesOnRelease()
     {
+        Application.platform = RuntimePlatform.Android;
         PowerJoystick joystick = Scene.LoadJoystick(1920, 1080).Joystick;
+        joystick.dynamicAreaXLandscapeSlider = 0.5f;
         joystick.dynamicAreaWidthLandscapeSlider = 0.5f;
         joystick.dynamicAreaHeightLandscapeSlider = 1;
         joystick.visibilityMode = PowerJoystick.VisibilityMode.OnTouch;
+        joystick.useTapEvents = true;
+        joystick.SetTargetTapCount(1);
+        Listen(joystick.onTap, "tap");
         joystick.SetJoystickPositionMode(PowerJoystick.PositionMode.Dynamic);
         Engine.RunFrame(Frame);
-        Input.mousePosition = new Vector2(700, 500);
 
-        Press(joystick, new Vector2(700, 500));
+        Input.touches = new[] { new Touch { fingerId = 2, position = new Vector2(1400, 500), phase = TouchPhase.Began } };
+        Engine.RunFrame(Frame);
         Assert.True(joystick.thumbstickRectTransform.gameObject.activeSelf);
-        Assert.True(new Vector2(700, 500) == Centre(joystick.joystickRectTransform));
-        Pointer.position = new Vector2(700, 546);
-        joystick.OnDrag(Pointer);
+        Assert.True(new Vector2(1400, 500) == Centre(joystick.joystickRectTransform));
+        Assert.Equal(new[] { "tap" }, Events);
+        Input.touches = new[] { new Touch { fingerId = 2, position = new Vector2(1400, 546), phase = TouchPhase.Moved } };
+        Engine.RunFrame(Frame);
         Assert.Equal(0.4f, joystick.GetVerticalAxisValue(), 3);
-        Release(joystick);
+        Input.touches = new[] { new Touch { fingerId = 2, position = new Vector2(1400, 546), phase = TouchPhase.Ended } };
+        Engine.RunFrame(Frame);
 
         Assert.False(joystick.thumbstickRectTransform.gameObject.activeSelf);
         Assert.Equal(0, joystick.GetVerticalAxisValue());

@@ -1,5 +1,6 @@
 // Stand-in for what the Unity player and the device report (Application, Screen, Camera, Input,
 // SystemInfo, Network): values the host may set, or read from this machine. Nothing is drawn.
+// Input.mousePosition follows the first touch while there are touches, as on a device.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,13 +100,23 @@ namespace UnityEngine
         static readonly bool[] _held = new bool[3];
         static readonly bool[] _down = new bool[3];
         static readonly bool[] _up = new bool[3];
+        static Vector3 _mousePosition;
 
         /// <summary>
         /// The touches of this frame; the host sets them.
         /// </summary>
         public static Touch[] touches { get; set; } = new Touch[0];
         public static int touchCount { get { return touches.Length; } }
-        public static Vector3 mousePosition { get; set; }
+
+        /// <summary>
+        /// While the host holds touches, the first touch's position, as the mouse simulated with
+        /// touches reads on a device; otherwise the position the host set.
+        /// </summary>
+        public static Vector3 mousePosition
+        {
+            get { return touches.Length > 0 ? (Vector3)touches[0].position : _mousePosition; }
+            set { _mousePosition = value; }
+        }
 
         /// <summary>
         /// The host presses or releases a mouse button; Down and Up tell of it for this frame.

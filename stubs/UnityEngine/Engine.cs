@@ -75,6 +75,7 @@ namespace UnityEngine
             Time.Reset();
             Input.EndFrame();
             Input.touches = new Touch[0];
+            Input.mousePosition = Vector3.zero;
         }
 
         /// <summary>
