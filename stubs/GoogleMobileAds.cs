@@ -106,6 +106,12 @@ namespace GoogleMobileAds.Api
             IsLoaded = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy()
+        {
+            IsLoaded = false;
+            OnAdClosed = null;
+        }
     }
 
     public class RewardBasedVideoAd

@@ -15,7 +15,7 @@ public class DebugTests : Fresh
     /// The debug scene: a DebugController canvas with DebugScreen, DebugFPS and DebugButton
     /// beside it, and, unless left out, a DebugFile.
     /// </summary>
-    T Load<T>(bool withDebugFile = true, bool fpsEnabled = true) where T : Component
+    T Load<T>(bool withDebugFile = true, bool overlaysEnabled = true) where T : Component
     {
         var canvas = new GameObject("Debug Canvas");
         canvas.SetActive(false);
@@ -23,12 +23,13 @@ public class DebugTests : Fresh
         _controller = canvas.AddComponent<DebugController>();
         var screen = canvas.AddComponent<DebugScreen>();
         Engine.SetField(screen, "_fontAsset", ScriptableObject.CreateInstance<TMP_FontAsset>());
+        screen.enabled = overlaysEnabled;
         var fps = canvas.AddComponent<DebugFPS>();
         Engine.SetField(fps, "_platform", true);
         Engine.SetField(fps, "_cpuModel", true);
         Engine.SetField(fps, "_gpuSpec", true);
         Engine.SetField(fps, "_ramSize", true);
-        fps.enabled = fpsEnabled;
+        fps.enabled = overlaysEnabled;
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         _buttonPrefab = new GameObject("Button");
@@ -159,14 +160,18 @@ public class DebugTests : Fresh
     }
 
     [Fact]
-    public void DisabledFpsBuildsNothingEvenWhenEnabledLater()
+    public void DisabledOverlaysBuildNothingEvenWhenEnabledLater()
     {
-        DebugFPS fps = Load<DebugFPS>(fpsEnabled: false);
+        DebugFPS fps = Load<DebugFPS>(overlaysEnabled: false);
         Assert.Null(Overlay("Debug FPS"));
 
         fps.enabled = true;
+        fps.GetComponent<DebugScreen>().enabled = true;
         Run(2);
+        Debug.Log("later");
 
         Assert.Null(Overlay("Debug FPS"));
+        Assert.Null(Overlay("Debug Screen"));
+        Assert.Equal("[Log] later\n", LogFile.Replace("\r", ""));
     }
 }

@@ -249,6 +249,8 @@ public class AdController : MonoBehaviour
         int platform = _androidTalrolioId;
 #elif UNITY_IOS
         int platform = _iOSTalrolioId;
+#else
+        int platform = 0;
 #endif
 
         string queryString = platform + "|" + Application.productName.ToLower() + "|" +
@@ -324,6 +326,7 @@ public class AdController : MonoBehaviour
 
     void HandleInterstitialClosed(object sender, EventArgs args)
     {
+        _interstitialAd.Destroy();
         RequestInterstitial();
     }
 

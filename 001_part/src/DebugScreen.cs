@@ -69,7 +69,8 @@ public class DebugScreen : MonoBehaviour
         }
         _previousAnchor = _anchor;
 
-        // Log calls before Awake, or on a component disabled at load, find this list null.
+        // Log calls before Awake, or on a component disabled at load, find this list null and
+        // do nothing.
         _textArray = new List<string>();
     }
 
@@ -98,10 +99,15 @@ public class DebugScreen : MonoBehaviour
 
     public void Log(object message)
     {
+        if (_textArray == null)
+        {
+            return;
+        }
+
         var text = _normalColor + message + "</color>\n";
         // Drops the oldest entry before adding so the count never exceeds _maxMessages; with a
-        // limit of 0 or less, RemoveAt runs on an empty list.
-        if (_textArray.Count >= _maxMessages)
+        // limit of 0 or less, only the newest entry is kept.
+        if (_textArray.Count >= _maxMessages && _textArray.Count > 0)
         {
             _textArray.RemoveAt(0);
         }
@@ -118,8 +124,13 @@ public class DebugScreen : MonoBehaviour
 
     public void LogWarning(object message)
     {
+        if (_textArray == null)
+        {
+            return;
+        }
+
         var text = _warningColor + message + "</color>\n";
-        if (_textArray.Count >= _maxMessages)
+        if (_textArray.Count >= _maxMessages && _textArray.Count > 0)
         {
             _textArray.RemoveAt(0);
         }
@@ -134,8 +145,13 @@ public class DebugScreen : MonoBehaviour
 
     public void LogError(object message)
     {
+        if (_textArray == null)
+        {
+            return;
+        }
+
         var text = _errorColor + message + "</color>\n";
-        if (_textArray.Count >= _maxMessages)
+        if (_textArray.Count >= _maxMessages && _textArray.Count > 0)
         {
             _textArray.RemoveAt(0);
         }
@@ -150,8 +166,13 @@ public class DebugScreen : MonoBehaviour
 
     public void LogException(object message)
     {
+        if (_textArray == null)
+        {
+            return;
+        }
+
         var text = _exceptionColor + message + "</color>\n";
-        if (_textArray.Count >= _maxMessages)
+        if (_textArray.Count >= _maxMessages && _textArray.Count > 0)
         {
             _textArray.RemoveAt(0);
         }
