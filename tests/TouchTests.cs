@@ -233,7 +233,7 @@ public class PowerButtonTests : TouchFixture
     }
 
     [Fact]
-    public void AutoFireRepeatsUpThenDownWhileHeld()
+    public void AutoFireRepeatsUpThenDownOnlyWhileHeld()
     {
         PowerButton button = Load(inspector: b =>
         {
@@ -251,6 +251,10 @@ public class PowerButtonTests : TouchFixture
             Run(0.5f);
             Release(button);
             Run(0.5f);
+            Press(button, Inside);
+            button.gameObject.SetActive(false);
+            button.gameObject.SetActive(true);
+            Run(0.5f);
         }
         finally
         {
@@ -258,7 +262,8 @@ public class PowerButtonTests : TouchFixture
             PowerButton.OnPowerButtonUp -= up;
         }
 
-        Assert.Equal(new[] { "down", "up", "down", "up", "down", "up" }, fired);
+        Assert.Equal(new[] { "down", "up", "down", "up", "down", "up", "down" }, fired);
+        Assert.Equal(PowerButton.ButtonState.RELEASED, button.buttonState);
     }
 
     [Theory]
@@ -450,6 +455,15 @@ public class PowerJoystickTests : TouchFixture
 
         Assert.False(joystick.thumbstickRectTransform.gameObject.activeSelf);
         Assert.Equal(0, joystick.GetVerticalAxisValue());
+        Input.touches = new[] { new Touch { fingerId = 4, position = new Vector2(1400, 500), phase = TouchPhase.Began } };
+        Engine.RunFrame(Frame);
+        Input.touches = new[] { new Touch { fingerId = 4, position = new Vector2(1400, 546), phase = TouchPhase.Moved } };
+        Engine.RunFrame(Frame);
+        Input.touches = new[] { new Touch { fingerId = 4, position = new Vector2(1400, 546), phase = TouchPhase.Canceled } };
+        Engine.RunFrame(Frame);
+
+        Assert.False(joystick.thumbstickRectTransform.gameObject.activeSelf);
+        Assert.Equal(0, joystick.GetVerticalAxisValue());
     }
 
     [Fact]
@@ -538,6 +552,32 @@ public class PowerDPadTests : TouchFixture
         Press(pad, Centre(pad.dPadRectTransform) + new Vector2(24.8f, -24.8f));
 
         Assert.Equal(0, pad.GetHorizontalAxisValue());
+        Assert.Equal(0, pad.GetVerticalAxisValue());
+    }
+
+    [Fact]
+    public void DynamicPadTakesASecondFingerAndReleasesWhenItIsCancelled()
+    {
+        Application.platform = RuntimePlatform.Android;
+        PowerDPad pad = Load(d =>
+        {
+            d.dPadMode = PowerDPad.DPadMode.Analog;
+            d.dynamicAreaXLandscapeSlider = 0.5f;
+            d.dynamicAreaWidthLandscapeSlider = 0.5f;
+            d.dynamicAreaHeightLandscapeSlider = 1;
+            d.positionMode = PowerDPad.PositionMode.Dynamic;
+        });
+        var held = new Touch { fingerId = 1, position = new Vector2(200, 300), phase = TouchPhase.Stationary };
+
+        Input.touches = new[] { held, new Touch { fingerId = 2, position = new Vector2(1400, 500), phase = TouchPhase.Began } };
+        Engine.RunFrame(Frame);
+        Assert.True(new Vector2(1400, 500) == Centre(pad.dPadRectTransform));
+        Input.touches = new[] { held, new Touch { fingerId = 2, position = new Vector2(1400, 438), phase = TouchPhase.Moved } };
+        Engine.RunFrame(Frame);
+        Assert.Equal(-0.5f, pad.GetVerticalAxisValue(), 3);
+        Input.touches = new[] { held, new Touch { fingerId = 2, position = new Vector2(1400, 438), phase = TouchPhase.Canceled } };
+        Engine.RunFrame(Frame);
+
         Assert.Equal(0, pad.GetVerticalAxisValue());
     }
 

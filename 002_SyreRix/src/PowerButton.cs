@@ -331,6 +331,8 @@ public class PowerButton : UIBehaviour, IPointerDownHandler, IPointerUpHandler {
 		// Resetting to -powerUpDelay starts the charge delay again on each enable.
 		powerUp = -powerUpDelay;
 		buttonState = ButtonState.RELEASED;
+		startAutoFire = false;
+		autoFireTimer = 0f;
 		
 	}
 

@@ -498,7 +498,7 @@ namespace SyreRix
                             {
                                 foreach (Touch touch in Input.touches)
                                 {
-                                    if (touch.phase == TouchPhase.Ended)
+                                    if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                                     {
                                         if (touch.fingerId == touchData.pointerId)
                                         {
@@ -636,7 +636,7 @@ namespace SyreRix
         
         public void OnPointerDown(PointerEventData data)
         {
-            if (positionMode == PositionMode.Static || positionMode == PositionMode.Dynamic && RectTransformUtility.RectangleContainsScreenPoint(dynamicTouchArea, Input.mousePosition))
+            if (positionMode == PositionMode.Static || positionMode == PositionMode.Dynamic && RectTransformUtility.RectangleContainsScreenPoint(dynamicTouchArea, data.position))
             {
                 // OnlyAtStart shows the pad until the first touch and then hides it for good.
                 // Nothing shown afterwards calls ShowDPad for this mode.
@@ -1178,7 +1178,7 @@ namespace SyreRix
                 
                 // The interpolation step grows with the axis sum. When both axes are 0 the step is
                 // 0, so a released stick keeps its last heading instead of swinging back to up.
-                efxRectTransform.rotation = Quaternion.Slerp(efxRectTransform.rotation, Quaternion.Euler(0, 0, -GetRotationAngle(x_raw, y_raw) - rotationOffset), Time.deltaTime * speed * Mathf.Clamp(0, Mathf.Abs(x_raw) + Mathf.Abs(y_raw), 1)); 
+                efxRectTransform.rotation = Quaternion.Slerp(efxRectTransform.rotation, Quaternion.Euler(0, 0, -GetRotationAngle(x_raw, y_raw) - rotationOffset), Time.deltaTime * speed * Mathf.Clamp(Mathf.Abs(x_raw) + Mathf.Abs(y_raw), 0, 1)); 
                 
 
                 float alpha = 1;

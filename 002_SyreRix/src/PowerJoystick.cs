@@ -598,7 +598,7 @@ namespace SyreRix
 						{			
 							foreach (Touch touch in Input.touches)
 							{
-								if (touch.phase == TouchPhase.Ended && touch.fingerId == touchData.pointerId)	
+								if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && touch.fingerId == touchData.pointerId)	
 								{
 									touchData.position = Input.touches[0].position;
 									OnPointerUp(touchData);
@@ -727,12 +727,11 @@ namespace SyreRix
 		
 		/// <summary>
 		/// A press is accepted in static mode, or in dynamic mode when the pointer is inside the
-		/// dynamic area. The first check reads Input.mousePosition, and the block below reads the
-		/// event position. Tap counting on touch-began happens here.
+		/// dynamic area. Tap counting on touch-began happens here.
 		/// </summary>
 		public void OnPointerDown(PointerEventData data) 
 		{	
-			if(positionMode == PositionMode.Static || (positionMode == PositionMode.Dynamic && RectTransformUtility.RectangleContainsScreenPoint(dynamicTouchArea, Input.mousePosition)))
+			if(positionMode == PositionMode.Static || (positionMode == PositionMode.Dynamic && RectTransformUtility.RectangleContainsScreenPoint(dynamicTouchArea, data.position)))
 			{
 				// With OnlyAtStart, the joystick is hidden on the first press and never shown
 				// again by touch.
@@ -1362,7 +1361,7 @@ namespace SyreRix
 				float magnitude = Mathf.Sqrt(xAnalog*xAnalog + yAnalog*yAnalog);
 				
 				// rotate
-				efxRectTransform.rotation = Quaternion.Slerp(efxRectTransform.rotation, Quaternion.Euler(0,0,-GetRotationAngle(x, y) - rotationOffset), Time.deltaTime * speed * Mathf.Clamp(0, (Mathf.Abs(x) + Mathf.Abs(y)), 1));
+				efxRectTransform.rotation = Quaternion.Slerp(efxRectTransform.rotation, Quaternion.Euler(0,0,-GetRotationAngle(x, y) - rotationOffset), Time.deltaTime * speed * Mathf.Clamp((Mathf.Abs(x) + Mathf.Abs(y)), 0, 1));
 				
 				float flashValue = 1f;
 				

@@ -147,11 +147,6 @@ namespace UnityEngine
 
         static void Deactivate(GameObject go)
         {
-            if (!go.activeSelf)
-            {
-                // Its children were already inactive through it.
-                return;
-            }
             foreach (Component c in go.components.ToArray())
             {
                 if (c is Behaviour b && b.enableCalled)
@@ -165,7 +160,11 @@ namespace UnityEngine
             }
             foreach (Transform child in go.transform._children.ToArray())
             {
-                Deactivate(child.gameObject);
+                // A child inactive in itself was already disabled.
+                if (child.gameObject.activeSelf)
+                {
+                    Deactivate(child.gameObject);
+                }
             }
         }
 
