@@ -165,13 +165,13 @@ public class AudioController : MonoBehaviour
         }
 
         // At most 10 effect sources exist; when all 10 are busy the sound is dropped.
-        if ((!isSoundEffectAudioSourceAvailable) && _soundEffectsAudioSourceList.Count < 10)
+        if (!isSoundEffectAudioSourceAvailable && _soundEffectsAudioSourceList.Count < 10)
         {          
-            AudioSource aS = _audioListener.gameObject.AddComponent<AudioSource>();
-            aS.rolloffMode = AudioRolloffMode.Linear;
-            aS.playOnAwake = false;
-            aS.PlayOneShot(playAudioClip);            
-            _soundEffectsAudioSourceList.Add(aS);
+            AudioSource audioSource = _audioListener.gameObject.AddComponent<AudioSource>();
+            audioSource.rolloffMode = AudioRolloffMode.Linear;
+            audioSource.playOnAwake = false;
+            audioSource.PlayOneShot(playAudioClip);            
+            _soundEffectsAudioSourceList.Add(audioSource);
         }
     }
 }

@@ -144,15 +144,15 @@ public class DebugFPS : MonoBehaviour
         {
             // Example: 61 frames over 1.02 s gives about 59.8 FPS, which is 16.72 ms per frame;
             // the Max guard keeps ms finite when fps is 0.
-            float fps = (float)_frames / (timeNow - _lastInterval);
+            float fps = _frames / (timeNow - _lastInterval);
             float ms = 1000.0f / Mathf.Max(fps, 0.00001f);
 
             _framesAvgTick++;
             _framesAvg += fps;
             // Running mean of every interval's FPS since Awake, never reset; it is truncated to
             // int before ms is derived, so msAvg comes from the whole number.
-            int fpsAvg = (int)((float)_framesAvg / (float)_framesAvgTick);
-            float msAvg = 1000.0f / Mathf.Max((float)fpsAvg, 0.00001f);
+            int fpsAvg = (int)(_framesAvg / _framesAvgTick);
+            float msAvg = 1000.0f / Mathf.Max(fpsAvg, 0.00001f);
             string avgFormatted = fpsAvg.ToString();
             string msAvgFormatted = msAvg.ToString("#.##");
 

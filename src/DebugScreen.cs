@@ -29,7 +29,7 @@ public class DebugScreen : MonoBehaviour
     private RectTransform _rectTransform;
     private Button _button;
     private TextMeshProUGUI _text;
-    private List<string> _textArray;
+    private List<string> _textList;
     private DebugController _debugController;
 
     void Awake()
@@ -71,7 +71,7 @@ public class DebugScreen : MonoBehaviour
 
         // Log calls before Awake, or on a component disabled at load, find this list null and
         // do nothing.
-        _textArray = new List<string>();
+        _textList = new List<string>();
     }
 
     private void Start()
@@ -99,7 +99,7 @@ public class DebugScreen : MonoBehaviour
 
     public void Log(object message)
     {
-        if (_textArray == null)
+        if (_textList == null)
         {
             return;
         }
@@ -107,81 +107,81 @@ public class DebugScreen : MonoBehaviour
         var text = _normalColor + message + "</color>\n";
         // Drops the oldest entry before adding so the count never exceeds _maxMessages; with a
         // limit of 0 or less, only the newest entry is kept.
-        if (_textArray.Count >= _maxMessages && _textArray.Count > 0)
+        if (_textList.Count >= _maxMessages && _textList.Count > 0)
         {
-            _textArray.RemoveAt(0);
+            _textList.RemoveAt(0);
         }
 
-        _textArray.Add(text);
+        _textList.Add(text);
         // The full text is rebuilt from the list on every call, so each message costs work
         // proportional to the messages held.
         _text.text = string.Empty;
-        for (int i = 0; i < _textArray.Count; ++i)
+        for (int i = 0; i < _textList.Count; ++i)
         {
-            _text.text += _textArray[i];
+            _text.text += _textList[i];
         }
     }
 
     public void LogWarning(object message)
     {
-        if (_textArray == null)
+        if (_textList == null)
         {
             return;
         }
 
         var text = _warningColor + message + "</color>\n";
-        if (_textArray.Count >= _maxMessages && _textArray.Count > 0)
+        if (_textList.Count >= _maxMessages && _textList.Count > 0)
         {
-            _textArray.RemoveAt(0);
+            _textList.RemoveAt(0);
         }
 
-        _textArray.Add(text);
+        _textList.Add(text);
         _text.text = string.Empty;
-        for (int i = 0; i < _textArray.Count; ++i)
+        for (int i = 0; i < _textList.Count; ++i)
         {
-            _text.text += _textArray[i];
+            _text.text += _textList[i];
         }
     }
 
     public void LogError(object message)
     {
-        if (_textArray == null)
+        if (_textList == null)
         {
             return;
         }
 
         var text = _errorColor + message + "</color>\n";
-        if (_textArray.Count >= _maxMessages && _textArray.Count > 0)
+        if (_textList.Count >= _maxMessages && _textList.Count > 0)
         {
-            _textArray.RemoveAt(0);
+            _textList.RemoveAt(0);
         }
 
         _text.text = string.Empty;
-        _textArray.Add(text);
-        for (int i = 0; i < _textArray.Count; ++i)
+        _textList.Add(text);
+        for (int i = 0; i < _textList.Count; ++i)
         {
-            _text.text += _textArray[i];
+            _text.text += _textList[i];
         }
     }
 
     public void LogException(object message)
     {
-        if (_textArray == null)
+        if (_textList == null)
         {
             return;
         }
 
         var text = _exceptionColor + message + "</color>\n";
-        if (_textArray.Count >= _maxMessages && _textArray.Count > 0)
+        if (_textList.Count >= _maxMessages && _textList.Count > 0)
         {
-            _textArray.RemoveAt(0);
+            _textList.RemoveAt(0);
         }
 
         _text.text = string.Empty;
-        _textArray.Add(text);
-        for (int i = 0; i < _textArray.Count; ++i)
+        _textList.Add(text);
+        for (int i = 0; i < _textList.Count; ++i)
         {
-            _text.text += _textArray[i];
+            _text.text += _textList[i];
         }
     }
 

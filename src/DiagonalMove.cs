@@ -58,9 +58,9 @@ public class DiagonalMove : MonoBehaviour
             // wanders without bounds.
             _xposition += _xmove;
             _yposition += _ymove;
-            Vector3 _position = new Vector3(_xposition, _yposition, -1);
+            Vector3 position = new Vector3(_xposition, _yposition, -1);
 
-            transform.DOMove(_position, 1).SetEase(Ease.InOutQuad);
+            transform.DOMove(position, 1).SetEase(Ease.InOutQuad);
             _shake = true;
         }
     }

@@ -61,10 +61,8 @@ public class EnemyGenerator : MonoBehaviour
         }
         else if (Instance != this)
         {
-            {
-                Destroy(gameObject);
-                return;
-            }
+            Destroy(gameObject);
+            return;
         }
     }
     void Start()
@@ -197,8 +195,8 @@ public class EnemyGenerator : MonoBehaviour
 
     public void SpawnWave()
     {
-        int a = (_wave + 1) * 8;
-        for (int i = 0; i < a; i++)
+        int germCount = (_wave + 1) * 8;
+        for (int i = 0; i < germCount; i++)
         {
             // All four weights are 1, so each germ type is equally likely.
             int which = RandomExtension.FitnessProportionateSelection(_probabilityArray);
@@ -244,7 +242,7 @@ public class EnemyGenerator : MonoBehaviour
 
     public void SpawnPlayer(GameObject player)
     {
-        GameObject temp1 = Instantiate(player);
+        GameObject temp = Instantiate(player);
         // Each map index has three fixed spawn points; any index other than 0 or 1 uses the third
         // set.
         if (_mapNum == 0)
@@ -252,15 +250,15 @@ public class EnemyGenerator : MonoBehaviour
             int which = Random.Range(0, 3);
             if (which == 0)
             {
-                temp1.transform.position = new Vector3(-2, 1, -3);
+                temp.transform.position = new Vector3(-2, 1, -3);
             }
             else if (which == 1)
             {
-                temp1.transform.position = new Vector3(11, 2, -3);
+                temp.transform.position = new Vector3(11, 2, -3);
             }
             else
             {
-                temp1.transform.position = new Vector3(-19, -4, -3);
+                temp.transform.position = new Vector3(-19, -4, -3);
             }
         }
         else if (_mapNum == 1)
@@ -268,15 +266,15 @@ public class EnemyGenerator : MonoBehaviour
             int which = Random.Range(0, 3);
             if (which == 0)
             {
-                temp1.transform.position = new Vector3(-2, 1, -3);
+                temp.transform.position = new Vector3(-2, 1, -3);
             }
             else if (which == 1)
             {
-                temp1.transform.position = new Vector3(11, 3, -3);
+                temp.transform.position = new Vector3(11, 3, -3);
             }
             else
             {
-                temp1.transform.position = new Vector3(-10, 3, -3);
+                temp.transform.position = new Vector3(-10, 3, -3);
             }
         }
         else
@@ -284,20 +282,20 @@ public class EnemyGenerator : MonoBehaviour
             int which = Random.Range(0, 3);
             if (which == 0)
             {
-                temp1.transform.position = new Vector3(-13, -6, -3);
+                temp.transform.position = new Vector3(-13, -6, -3);
             }
             else if (which == 1)
             {
-                temp1.transform.position = new Vector3(-4, 5, -3);
+                temp.transform.position = new Vector3(-4, 5, -3);
             }
             else
             {
-                temp1.transform.position = new Vector3(12, -6, -3);
+                temp.transform.position = new Vector3(12, -6, -3);
             }
         }
 
-        temp1.transform.SetParent(this.transform);
-        _destroyList.Add(temp1);
+        temp.transform.SetParent(this.transform);
+        _destroyList.Add(temp);
     }
 
     public void SpawnVaccine(GameObject vaccine)
