@@ -771,7 +771,7 @@ namespace SyreRix
 				// factor is 2, so a touch at (100, 50) becomes (200, 100). The thumbstick offset
 				// is then subtracted, so the touch point lands on the centre of the joystick
 				// background rather than on its pivot corner.
-				startPosition = sizeDeltaData * (refWidth / (float)referenceCamera.pixelWidth) - GetThumbstickOffsetVector();
+				startPosition = sizeDeltaData * (refWidth / referenceCamera.pixelWidth) - GetThumbstickOffsetVector();
 				
 				if(GetComponent<RectTransform>().pivot.x == 1f)
 				{
@@ -786,7 +786,7 @@ namespace SyreRix
 					// because the canvas scaler is set to match width. For 1920 on a 1920x1080
 					// camera that gives 1920 / 1.777… = 1080. A top pivot measures from the top
 					// edge, so this height is subtracted.
-					startPosition = new Vector2(startPosition.x, startPosition.y - refWidth / ((float)referenceCamera.pixelWidth / (float)referenceCamera.pixelHeight));
+					startPosition = new Vector2(startPosition.x, startPosition.y - refWidth / ((float)referenceCamera.pixelWidth / referenceCamera.pixelHeight));
 				}
 				
 				// The thumbstick is re-centred before SetJoystickPosition, so the first reading is
@@ -879,7 +879,7 @@ namespace SyreRix
 			// startPosition. The result is the thumbstick displacement from the joystick centre,
 			// before clamping. startPosition must already be set for the current touch, or the
 			// displacement is measured from the previous spot.
-			Vector2 sizeDeltaData = dataPos * (refWidth / (float)referenceCamera.pixelWidth) - startPosition - GetThumbstickOffsetVector();
+			Vector2 sizeDeltaData = dataPos * (refWidth / referenceCamera.pixelWidth) - startPosition - GetThumbstickOffsetVector();
 			
 			
 			if(GetComponent<RectTransform>().pivot.x == 1f)
@@ -889,7 +889,7 @@ namespace SyreRix
 			
 			if(GetComponent<RectTransform>().pivot.y == 1f)
 			{
-				sizeDeltaData = new Vector2(sizeDeltaData.x, sizeDeltaData.y - refWidth / ((float)referenceCamera.pixelWidth / (float)referenceCamera.pixelHeight));
+				sizeDeltaData = new Vector2(sizeDeltaData.x, sizeDeltaData.y - refWidth / ((float)referenceCamera.pixelWidth / referenceCamera.pixelHeight));
 			}
 			
 			if(useAxis == UseAxis.Horizontal)
@@ -2108,11 +2108,11 @@ namespace SyreRix
 						dynamicAreaPositionXLandscape = (int)(refWidth * dynamicAreaXLandscapeSlider);
 						// The dynamic area height is measured in reference units derived as
 						// refWidth / camera aspect, the same height the touch conversion uses.
-						dynamicAreaPositionYLandscape = (int)(refWidth / ((float)referenceCamera.pixelWidth/(float)referenceCamera.pixelHeight) * dynamicAreaYLandscapeSlider);
+						dynamicAreaPositionYLandscape = (int)(refWidth / ((float)referenceCamera.pixelWidth/referenceCamera.pixelHeight) * dynamicAreaYLandscapeSlider);
 						
 						if(dynamicAreaAlignmentLandscape == DynamicAreaAlignmentLandscape.LeftTop || dynamicAreaAlignmentLandscape == DynamicAreaAlignmentLandscape.RightTop)
 						{
-							dynamicAreaPositionYLandscape = -(int)(refWidth / ((float)referenceCamera.pixelWidth/(float)referenceCamera.pixelHeight) * dynamicAreaYLandscapeSlider);
+							dynamicAreaPositionYLandscape = -(int)(refWidth / ((float)referenceCamera.pixelWidth/referenceCamera.pixelHeight) * dynamicAreaYLandscapeSlider);
 						}
 						
 						
@@ -2129,11 +2129,11 @@ namespace SyreRix
 					{
 						//Portrait
 						dynamicAreaPositionXPortrait = (int)(refWidth * dynamicAreaXPortraitSlider);
-						dynamicAreaPositionYPortrait = (int)(refWidth / ((float)referenceCamera.pixelWidth/(float)referenceCamera.pixelHeight) * dynamicAreaYPortraitSlider);
+						dynamicAreaPositionYPortrait = (int)(refWidth / ((float)referenceCamera.pixelWidth/referenceCamera.pixelHeight) * dynamicAreaYPortraitSlider);
 						
 						if(dynamicAreaAlignmentPortrait == DynamicAreaAlignmentPortrait.LeftTop || dynamicAreaAlignmentPortrait == DynamicAreaAlignmentPortrait.RightTop)
 						{
-							dynamicAreaPositionYPortrait = -(int)(refWidth / ((float)referenceCamera.pixelWidth/(float)referenceCamera.pixelHeight) * dynamicAreaYPortraitSlider);
+							dynamicAreaPositionYPortrait = -(int)(refWidth / ((float)referenceCamera.pixelWidth/referenceCamera.pixelHeight) * dynamicAreaYPortraitSlider);
 						}
 						
 						
@@ -2167,7 +2167,7 @@ namespace SyreRix
 				{
 					//Landscape
 					dynamicAreaWidthLandscape = (int)(refWidth * dynamicAreaWidthLandscapeSlider);
-					dynamicAreaHeightLandscape = (int)((refWidth / ((float)referenceCamera.pixelWidth/(float)referenceCamera.pixelHeight)) * dynamicAreaHeightLandscapeSlider);
+					dynamicAreaHeightLandscape = (int)((refWidth / ((float)referenceCamera.pixelWidth/referenceCamera.pixelHeight)) * dynamicAreaHeightLandscapeSlider);
 					
 					dynamicTouchArea.sizeDelta = new Vector2(dynamicAreaWidthLandscape, dynamicAreaHeightLandscape);
 				}
@@ -2175,7 +2175,7 @@ namespace SyreRix
 				{
 					//Portrait
 					dynamicAreaWidthPortrait = (int)(refWidth * dynamicAreaWidthPortraitSlider);
-					dynamicAreaHeightPortrait = (int)(refWidth / ((float)referenceCamera.pixelWidth/(float)referenceCamera.pixelHeight) * dynamicAreaHeightPortraitSlider);
+					dynamicAreaHeightPortrait = (int)(refWidth / ((float)referenceCamera.pixelWidth/referenceCamera.pixelHeight) * dynamicAreaHeightPortraitSlider);
 					
 					dynamicTouchArea.sizeDelta = new Vector2(dynamicAreaWidthPortrait, dynamicAreaHeightPortrait);
 				}
