@@ -238,9 +238,8 @@ public class AdController : MonoBehaviour
     string GetFeedUrl()
     {
         string queryString = WWW.EscapeURL(EncryptAes(GetQueryStringParameter()));
-        string debug = String.Empty;
 
-        return _feedBaseUrl + queryString + debug;
+        return _feedBaseUrl + queryString;
     }
 
     string GetQueryStringParameter()
@@ -253,11 +252,9 @@ public class AdController : MonoBehaviour
         int platform = 0;
 #endif
 
-        string queryString = platform + "|" + Application.productName.ToLower() + "|" +
-                             Network.player.ipAddress + "|" + SystemInfo.deviceModel + "|" +
-                             SystemInfo.deviceUniqueIdentifier;
-
-        return queryString;
+        return platform + "|" + Application.productName.ToLower() + "|" +
+               Network.player.ipAddress + "|" + SystemInfo.deviceModel + "|" +
+               SystemInfo.deviceUniqueIdentifier;
     }
 
     string EncryptAes(string queryString)
@@ -281,9 +278,7 @@ public class AdController : MonoBehaviour
             cs.Close();
             ms.Close();
 
-            var aesEncryptedURL = Convert.ToBase64String(ms.ToArray());
-
-            return aesEncryptedURL;
+            return Convert.ToBase64String(ms.ToArray());
         }
     }
 
@@ -409,9 +404,7 @@ public class AdController : MonoBehaviour
     {
         _advertismentCanvasScaler = GetComponentInChildren<CanvasScaler>();
 
-        float dpi = Screen.dpi;
-        float scaleFactor = dpi / 160;
-        _advertismentCanvasScaler.scaleFactor = scaleFactor;
+        _advertismentCanvasScaler.scaleFactor = Screen.dpi / 160;
     }
 
     public void CheckAdControllerBeforePublish()
