@@ -17,7 +17,7 @@ using Sirenix.Serialization;
 public class AdController : MonoBehaviour
 {
     public static AdController Instance;
-    UnityEngine.UI.CanvasScaler _advertismentCanvasScaler;
+    CanvasScaler _advertismentCanvasScaler;
     [SerializeField]
     GameObject _bannerAdvertismentGameObject;
     RectTransform _bannerAdvertismentRectTransform;
@@ -28,7 +28,7 @@ public class AdController : MonoBehaviour
     TextMeshProUGUI _interstitialAdvertismentText;
     Button _interstitialAdvertismentButton;
     [SerializeField]
-    GoogleMobileAds.Api.AdPosition _adPosition;
+    AdPosition _adPosition;
     [SerializeField]
     [ReadOnly]
     bool _customAdInitialized = false;

@@ -15,7 +15,7 @@ public class DebugScreen : MonoBehaviour
     private DebugController.AnchorType _anchor;
     private DebugController.AnchorType _previousAnchor;
     [SerializeField]
-    private TMPro.TMP_FontAsset _fontAsset;
+    private TMP_FontAsset _fontAsset;
     [SerializeField]
     private int _maxMessages = 7;
     [SerializeField]
